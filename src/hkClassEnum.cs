@@ -1,0 +1,7 @@
+namespace LanroRen
+{
+    public enum hkClassEnum
+    {
+        hkBaseNode
+    }
+}

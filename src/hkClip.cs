@@ -1,0 +1,7 @@
+namespace LanroRen
+{
+    public class hkClip : hkBaseNode, hkIGeneratorCLI
+    {
+        public string AnimationName { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanroRen
+{
+    public class hkModifierGenerator : hkBaseNode
+    {
+    }
+}

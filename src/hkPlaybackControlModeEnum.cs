@@ -1,0 +1,8 @@
+namespace LanroRen
+{
+    public enum hkPlaybackControlModeEnum
+    {
+        Recording,
+        WaitingToPlayOrScrubCache
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanroRen
+{
+    public enum hkVariableTypeEnum
+    {
+        VARIABLE_TYPE_REAL
+    }
+}
