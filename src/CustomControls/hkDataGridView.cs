@@ -170,18 +170,22 @@ namespace CustomControls
             if (m_firstShowDone || !m_fixLastColumnOnFirstShow || !Visible || !IsHandleCreated)
                 return;
 
-            DataGridViewColumn last = Columns.GetLastColumn(DataGridViewElementStates.Visible, DataGridViewElementStates.None);
+            // Columns.GetLastColumn returns null under Mono, so the last visible column is found by hand.
+            DataGridViewColumn last = null;
+            int used = 0;
+            foreach (DataGridViewColumn column in Columns)
+            {
+                if (!column.Visible)
+                    continue;
+                if (last != null)
+                    used += last.Width;
+                last = column;
+            }
             if (last == null)
                 return;
 
             m_firstShowDone = true;
 
-            int used = 0;
-            foreach (DataGridViewColumn column in Columns)
-            {
-                if (column.Visible && column != last)
-                    used += column.Width;
-            }
             if (RowHeadersVisible)
                 used += RowHeadersWidth;
             if (BorderStyle != BorderStyle.None)

@@ -24,24 +24,24 @@ namespace CustomControls
         private bool m_mouseDown;
         private Point m_downPoint;
         private decimal m_downValue;
-        private Panel m_graph;
+        private Panel m_graph = new Panel();
 
         public hkSpinnerControl()
         {
-            foreach (Control c in Controls)
-            {
-                c.MouseDown += OnChildMouseDown;
-                c.MouseMove += OnChildMouseMove;
-                c.MouseUp += OnChildMouseUp;
-            }
-
-            m_graph = new Panel();
             m_graph.Height = 2;
             m_graph.Visible = false;
             m_graph.Paint += OnGraphPaint;
             Controls.Add(m_graph);
             m_graph.BringToFront();
             PlaceGraph();
+
+            // The text box and buttons get the mouse, not this control, so their events are forwarded.
+            foreach (Control c in Controls)
+            {
+                c.MouseDown += OnChildMouseDown;
+                c.MouseMove += OnChildMouseMove;
+                c.MouseUp += OnChildMouseUp;
+            }
         }
 
         public decimal CurrentMin
