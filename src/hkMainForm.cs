@@ -58,9 +58,15 @@ namespace LanroRen
             nodeListBox.SelectedIndex = m_nodes.IndexOf(hkDataStore.SelectedObject as hkBaseNode);
         }
 
+        /// <summary>
+        /// Keys typed into a text field, a spinner's included, are left to it; the rest go to the pump.
+        /// </summary>
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (true.Equals(hkMessagePump.Send(this, "KeyDown", e, null, null)))
+            Control focused = ActiveControl;
+            while (focused is ContainerControl && ((ContainerControl)focused).ActiveControl != null)
+                focused = ((ContainerControl)focused).ActiveControl;
+            if (!(focused is TextBoxBase) && true.Equals(hkMessagePump.Send(this, "KeyDown", e, null, null)))
                 e.Handled = true;
             base.OnKeyDown(e);
         }

@@ -47,6 +47,10 @@ namespace LanroRen.Tests
             Raise(m_form, "OnKeyDown", new KeyEventArgs(Keys.Delete));
             Assert.Equal(2, m_root.ChildNodes.RefCount);
 
+            Grid.GetControl(3, 0).Controls.OfType<TextBox>().First().Focus();
+            Raise(m_form, "OnKeyDown", new KeyEventArgs(Keys.Back));
+            Assert.Equal(2, m_root.ChildNodes.RefCount);
+
             Grid.Focus();
             KeyEventArgs e = new KeyEventArgs(Keys.Back);
             Raise(m_form, "OnKeyDown", e);
