@@ -1237,6 +1237,7 @@ namespace LanroRen
             form.ShowDialog();
 
             form.CreateMultipleClips(parentFile, createdClips);
+            form.Dispose();
             return createdClips;
         }
 
