@@ -846,8 +846,7 @@ namespace LanroRen
             TheGrid.SuspendLayout();
 
             var blend = GetBlend();
-            Color bgColor = Color.FromArgb(155, 155, 155);
-            TheGrid.BackgroundColor = bgColor;
+            TheGrid.BackgroundColor = Color.FromArgb(155, 155, 155);
 
             TheGrid.ClearAll();
             // Rows.Add is called only for a positive count, so a blend with no children leaves the
@@ -1197,13 +1196,13 @@ namespace LanroRen
             {
                 // Clip creation goes through a dialog, and each clip in the returned list is added
                 // in order.
-                clips = CreateMultipleClips((blend.ParentFile as hkRefMakerList<hkRefFile>).Deref(0));
+                clips = CreateMultipleClips(blend.ParentFile.Deref(0));
                 foreach (var c in clips)
                     blend.AddNodeToBlend(c);
             }
             else
             {
-                n = hkDataStore.CreateObject(classType, (blend.ParentFile as hkRefMakerList<hkRefFile>).Deref(0), 50);
+                n = hkDataStore.CreateObject(classType, blend.ParentFile.Deref(0), 50);
                 blend.AddNodeToBlend(n);
             }
             hkUndoSystem.EndGroup(label);
@@ -1737,7 +1736,7 @@ namespace LanroRen
             if (blend == null)
                 return;
 
-            var motionWeightSpinner = sender as CustomControls.hkSpinnerControl; ;
+            var motionWeightSpinner = sender as CustomControls.hkSpinnerControl;
             int whichRow = (int)motionWeightSpinner.Tag;
             float currWeight = blend.MotionWeights[whichRow];
             if (currWeight != (float)motionWeightSpinner.Value)
