@@ -779,11 +779,11 @@ namespace LanroRen
                     int columnForWeightType = WeightType.Index;
                     for (int row = 0; row < TheGrid.Rows.Count; row++)
                     {
-                        ComboBox weightss = TheGrid.RemoveControl(columnForWeightType, row) as ComboBox;
-                        if (weightss != null)
+                        ComboBox weightTypeComboBox = TheGrid.RemoveControl(columnForWeightType, row) as ComboBox;
+                        if (weightTypeComboBox != null)
                         {
-                            weightss.Enabled = false;
-                            TheGrid.AddControl(weightss, columnForWeightType, row);
+                            weightTypeComboBox.Enabled = false;
+                            TheGrid.AddControl(weightTypeComboBox, columnForWeightType, row);
                         }
                     }
 
@@ -795,11 +795,11 @@ namespace LanroRen
                     int columnForWeightType = WeightType.Index;
                     for (int row = 0; row < TheGrid.Rows.Count; row++)
                     {
-                        ComboBox weightss = TheGrid.RemoveControl(columnForWeightType, row) as ComboBox;
-                        if (weightss != null)
+                        ComboBox weightTypeComboBox = TheGrid.RemoveControl(columnForWeightType, row) as ComboBox;
+                        if (weightTypeComboBox != null)
                         {
-                            weightss.Enabled = true;
-                            TheGrid.AddControl(weightss, columnForWeightType, row);
+                            weightTypeComboBox.Enabled = true;
+                            TheGrid.AddControl(weightTypeComboBox, columnForWeightType, row);
                         }
                     }
                 }
@@ -972,11 +972,11 @@ namespace LanroRen
                 int columnForWeightType = WeightType.Index;
                 for (int row = 0; row < TheGrid.Rows.Count; row++)
                 {
-                    ComboBox weightss = TheGrid.RemoveControl(columnForWeightType, row) as ComboBox;
-                    if (weightss != null)
+                    ComboBox weightTypeComboBox = TheGrid.RemoveControl(columnForWeightType, row) as ComboBox;
+                    if (weightTypeComboBox != null)
                     {
-                        weightss.Enabled = false;
-                        TheGrid.AddControl(weightss, columnForWeightType, row);
+                        weightTypeComboBox.Enabled = false;
+                        TheGrid.AddControl(weightTypeComboBox, columnForWeightType, row);
                     }
                 }
 
@@ -986,11 +986,11 @@ namespace LanroRen
                 int columnForWeightType = WeightType.Index;
                 for (int row = 0; row < TheGrid.Rows.Count; row++)
                 {
-                    ComboBox weightss = TheGrid.RemoveControl(columnForWeightType, row) as ComboBox;
-                    if (weightss != null)
+                    ComboBox weightTypeComboBox = TheGrid.RemoveControl(columnForWeightType, row) as ComboBox;
+                    if (weightTypeComboBox != null)
                     {
-                        weightss.Enabled = true;
-                        TheGrid.AddControl(weightss, columnForWeightType, row);
+                        weightTypeComboBox.Enabled = true;
+                        TheGrid.AddControl(weightTypeComboBox, columnForWeightType, row);
                     }
                 }
             }
@@ -1346,37 +1346,37 @@ namespace LanroRen
 
             hkBlend blend = GetBlend();
 
-            hkIRefBase a = blend.ChildNodes.GetRef(idx1);
-            hkIRefBase aa = blend.WeightVariables.GetRef(idx1);
-            float af = blend.WeightConstants[idx1];
-            bool ab = blend.UseCustomBoneWeights[idx1];
-            List<float> ak = blend.CustomBoneWeights[idx1];
-            var al = blend.MotionWeights[idx1];
-            var am = blend.BlendTypes[idx1];
+            hkIRefBase childA = blend.ChildNodes.GetRef(idx1);
+            hkIRefBase variableA = blend.WeightVariables.GetRef(idx1);
+            float constantA = blend.WeightConstants[idx1];
+            bool useCustomBoneWeightsA = blend.UseCustomBoneWeights[idx1];
+            List<float> boneWeightsA = blend.CustomBoneWeights[idx1];
+            var motionWeightA = blend.MotionWeights[idx1];
+            var blendTypeA = blend.BlendTypes[idx1];
 
-            hkIRefBase b = blend.ChildNodes.GetRef(idx2);
-            hkIRefBase ba = blend.WeightVariables.GetRef(idx2);
-            float bf = blend.WeightConstants[idx2];
-            bool bb = blend.UseCustomBoneWeights[idx2];
-            List<float> bk = blend.CustomBoneWeights[idx2];
-            var bl = blend.MotionWeights[idx2];
-            var bm = blend.BlendTypes[idx2];
+            hkIRefBase childB = blend.ChildNodes.GetRef(idx2);
+            hkIRefBase variableB = blend.WeightVariables.GetRef(idx2);
+            float constantB = blend.WeightConstants[idx2];
+            bool useCustomBoneWeightsB = blend.UseCustomBoneWeights[idx2];
+            List<float> boneWeightsB = blend.CustomBoneWeights[idx2];
+            var motionWeightB = blend.MotionWeights[idx2];
+            var blendTypeB = blend.BlendTypes[idx2];
 
-            blend.ChildNodes.SetRef(idx1, b);
-            blend.WeightVariables.SetRef(idx1, ba);
-            blend.WeightConstants[idx1] = bf;
-            blend.UseCustomBoneWeights[idx1] = bb;
-            blend.CustomBoneWeights[idx1] = bk;
-            blend.MotionWeights[idx1] = bl;
-            blend.BlendTypes[idx1] = bm;
+            blend.ChildNodes.SetRef(idx1, childB);
+            blend.WeightVariables.SetRef(idx1, variableB);
+            blend.WeightConstants[idx1] = constantB;
+            blend.UseCustomBoneWeights[idx1] = useCustomBoneWeightsB;
+            blend.CustomBoneWeights[idx1] = boneWeightsB;
+            blend.MotionWeights[idx1] = motionWeightB;
+            blend.BlendTypes[idx1] = blendTypeB;
 
-            blend.ChildNodes.SetRef(idx2, a);
-            blend.WeightVariables.SetRef(idx2, aa);
-            blend.WeightConstants[idx2] = af;
-            blend.UseCustomBoneWeights[idx2] = ab;
-            blend.CustomBoneWeights[idx2] = ak;
-            blend.MotionWeights[idx2] = al;
-            blend.BlendTypes[idx2] = am;
+            blend.ChildNodes.SetRef(idx2, childA);
+            blend.WeightVariables.SetRef(idx2, variableA);
+            blend.WeightConstants[idx2] = constantA;
+            blend.UseCustomBoneWeights[idx2] = useCustomBoneWeightsA;
+            blend.CustomBoneWeights[idx2] = boneWeightsA;
+            blend.MotionWeights[idx2] = motionWeightA;
+            blend.BlendTypes[idx2] = blendTypeA;
 
             if (blend.SyncMasterIndex == idx1)
                 blend.SyncMasterIndex = idx2;
