@@ -85,7 +85,7 @@ namespace LanroRen
         /// <summary>
         /// Designer layout: title bar on top, the parametric group above the child grid, and a
         /// fixed side panel of flags and buttons, with events wired to handlers below; the
-        /// auto-generate checkbox is built hidden. TheGrid's column order sets the literal indices
+        /// auto-generate checkbox is built hidden. TheGrid's column order sets the column indices
         /// used later: 0 name, 1 blend type, 2 weight type, 3 blend weight, 4 bone weights, 5
         /// motion weight, 6 sync master.
         /// </summary>
@@ -886,7 +886,7 @@ namespace LanroRen
             for (int i = 0; i < blend.ChildNodes.RefCount; i++)
             {
                 // Column 0 shows the name of child i from ChildNodes.
-                hkNameEditHelper.ShowTargetNameInCell(TheGrid[0, i], blend.ChildNodes, i, "node");
+                hkNameEditHelper.ShowTargetNameInCell(TheGrid[NodeName.Index, i], blend.ChildNodes, i, "node");
 
                 ComboBox comboBox = new ComboBox();
                 comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -906,7 +906,7 @@ namespace LanroRen
                 // is valid only until the next Populate rebuilds the rows.
                 comboBox.Tag = i;
                 comboBox.SelectionChangeCommitted += blendTypes_SelectionChangeCommitted;
-                TheGrid.AddControl(comboBox, 1, i);
+                TheGrid.AddControl(comboBox, BlendType.Index, i);
 
                 // Same as i < MotionWeights.Count; a shorter list leaves column 5 without a
                 // spinner for this row.
@@ -919,7 +919,7 @@ namespace LanroRen
                     motionWeightSpinner.MouseUp += new System.Windows.Forms.MouseEventHandler(OnSpinnerMotionWeightMouseUp);
                     motionWeightSpinner.ValueChanged += OnSpinnerMotionWeightValueChanged;
                     motionWeightSpinner.Tag = i;
-                    TheGrid.AddControl(motionWeightSpinner, 5, i);
+                    TheGrid.AddControl(motionWeightSpinner, MotionWeight.Index, i);
                 }
 
                 CheckBox syncMasterCheckBox = new CheckBox();
@@ -930,7 +930,7 @@ namespace LanroRen
                 syncMasterCheckBox.Checked = blend.SyncMasterIndex == i;
                 syncMasterCheckBox.Tag = i;
                 syncMasterCheckBox.CheckedChanged += syncMasters_CheckedChanged;
-                TheGrid.AddControl(syncMasterCheckBox, 6, i);
+                TheGrid.AddControl(syncMasterCheckBox, SyncMaster.Index, i);
 
                 // Reads the checkbox just set from FlagParametricBlend. A parametric row binds
                 // only WeightConstants in column 3 with no variable property; otherwise column 2
@@ -938,7 +938,7 @@ namespace LanroRen
                 // also differ in their second pair of range arguments.
                 if (paramBlendCheckBox.Checked)
                 {
-                    hkVariableSelectorHelper.HookEmUp(TheGrid, i, 3, blend, null,
+                    hkVariableSelectorHelper.HookEmUp(TheGrid, i, BlendWeight.Index, blend, null,
                                                 "WeightConstants", i, "Blend Weight Value Changed",
                                                 "", i, "",
                                                 null, null, null,
@@ -946,7 +946,7 @@ namespace LanroRen
                 }
                 else
                 {
-                    hkVariableSelectorHelper.HookEmUp(TheGrid, i, 2, blend, null,
+                    hkVariableSelectorHelper.HookEmUp(TheGrid, i, WeightType.Index, blend, null,
                                                     "WeightConstants", i, "Blend Weight Value Changed",
                                                     "WeightVariables", i, "Blend Weight Variable Changed",
                                                     null, null, null,
@@ -954,7 +954,7 @@ namespace LanroRen
                 }
 
                 // Column 4 gets the bone-weights helper for child i.
-                hkBoneWeightsEllipsisHelper.HookEmUp(TheGrid, i, 4, blend, i);
+                hkBoneWeightsEllipsisHelper.HookEmUp(TheGrid, i, BoneWeights.Index, blend, i);
             }
 
             autoGenerateSecondWeightCheckBox.Checked = blend.AutoGenerateSecondWeight;
@@ -1138,7 +1138,7 @@ namespace LanroRen
             // no two are clicked "on".
             for (int i = 0; i < blend.WeightConstants.Count; i++)
             {
-                CheckBox tmp = TheGrid.GetControl(6, i) as CheckBox;
+                CheckBox tmp = TheGrid.GetControl(SyncMaster.Index, i) as CheckBox;
                 if (i != me)
                     tmp.Checked = false;
             }
@@ -1218,7 +1218,7 @@ namespace LanroRen
             Populate();
             // Children are appended, so the last row is the one just added, or the last of several
             // clips.
-            TheGrid.MoveToCell(0, blend.ChildNodes.RefCount - 1, true);
+            TheGrid.MoveToCell(NodeName.Index, blend.ChildNodes.RefCount - 1, true);
 
         }
 
@@ -1274,7 +1274,7 @@ namespace LanroRen
                 hkUndoSystem.EndGroup("Assign Referenced Clip to Blend");
 
                 Populate();
-                TheGrid.MoveToCell(0, blend.ChildNodes.RefCount - 1, true);
+                TheGrid.MoveToCell(NodeName.Index, blend.ChildNodes.RefCount - 1, true);
             }
         }
 
@@ -1404,12 +1404,12 @@ namespace LanroRen
                 hkUndoSystem.EndGroup("Move Blend Item Up");
 
                 Populate();
-                TheGrid.MoveToCell(0, whichRow - 1, true);
+                TheGrid.MoveToCell(NodeName.Index, whichRow - 1, true);
                 TheGrid.Update();
             }
             else
             {
-                TheGrid.MoveToCell(0, whichRow, true);
+                TheGrid.MoveToCell(NodeName.Index, whichRow, true);
             }
         }
 
@@ -1431,12 +1431,12 @@ namespace LanroRen
                 hkUndoSystem.EndGroup("Move Blend Item Down");
 
                 Populate();
-                TheGrid.MoveToCell(0, whichRow + 1, true);
+                TheGrid.MoveToCell(NodeName.Index, whichRow + 1, true);
                 TheGrid.Update();
             }
             else
             {
-                TheGrid.MoveToCell(0, whichRow, true);
+                TheGrid.MoveToCell(NodeName.Index, whichRow, true);
             }
         }
 
@@ -1467,7 +1467,7 @@ namespace LanroRen
                 hkUndoSystem.EndGroup("Remove Item From Blend");
 
                 Populate();
-                TheGrid.MoveToCell(0, whichRow, true);
+                TheGrid.MoveToCell(NodeName.Index, whichRow, true);
                 TheGrid.Update();
             }
         }
@@ -1509,27 +1509,27 @@ namespace LanroRen
             {
                 if (autoGenerateSecondWeightCheckBox.Checked)
                 {
-                    TheGrid[2, 1].ReadOnly = true;
-                    TheGrid[2, 1].Style.BackColor = Color.FromArgb(155, 155, 155);
-                    TheGrid.HideControl(2, 1, true);
+                    TheGrid[WeightType.Index, 1].ReadOnly = true;
+                    TheGrid[WeightType.Index, 1].Style.BackColor = Color.FromArgb(155, 155, 155);
+                    TheGrid.HideControl(WeightType.Index, 1, true);
 
-                    TheGrid[3, 1].ReadOnly = true;
-                    TheGrid[3, 1].Style.BackColor = Color.FromArgb(155, 155, 155);
-                    TheGrid.HideControl(3, 1, true);
+                    TheGrid[BlendWeight.Index, 1].ReadOnly = true;
+                    TheGrid[BlendWeight.Index, 1].Style.BackColor = Color.FromArgb(155, 155, 155);
+                    TheGrid.HideControl(BlendWeight.Index, 1, true);
 
                     TheGrid.Invalidate();
                     TheGrid.Update();
                 }
                 else
                 {
-                    TheGrid[2, 1].ReadOnly = false;
-                    TheGrid[2, 1].Style.BackColor = Color.FromArgb(255, 255, 255);
-                    TheGrid.HideControl(2, 1, false);
+                    TheGrid[WeightType.Index, 1].ReadOnly = false;
+                    TheGrid[WeightType.Index, 1].Style.BackColor = Color.FromArgb(255, 255, 255);
+                    TheGrid.HideControl(WeightType.Index, 1, false);
 
 
-                    TheGrid[3, 1].ReadOnly = false;
-                    TheGrid[3, 1].Style.BackColor = Color.FromArgb(255, 255, 255);
-                    TheGrid.HideControl(3, 1, false);
+                    TheGrid[BlendWeight.Index, 1].ReadOnly = false;
+                    TheGrid[BlendWeight.Index, 1].Style.BackColor = Color.FromArgb(255, 255, 255);
+                    TheGrid.HideControl(BlendWeight.Index, 1, false);
 
                     TheGrid.Invalidate();
                     TheGrid.Update();
@@ -1790,7 +1790,7 @@ namespace LanroRen
                 hkUndoSystem.EndGroup("Assign " + blend.Name + " to Blend");
 
                 Populate();
-                TheGrid.MoveToCell(0, blend.ChildNodes.RefCount - 1, true);
+                TheGrid.MoveToCell(NodeName.Index, blend.ChildNodes.RefCount - 1, true);
             }
         }
 
